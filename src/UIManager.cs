@@ -891,6 +891,7 @@ public class UIManager : MonoBehaviour {
 	
 	void OnEnable()
 	{
+		Chartboost.didFailToLoadRewardedVideo += didFailToLoadRewardedVideo;
 		Chartboost.didDismissRewardedVideo += didDismissRewardedVideo;
 		Chartboost.didCloseRewardedVideo += didCloseRewardedVideo;
 		Chartboost.didClickRewardedVideo += didClickRewardedVideo;
