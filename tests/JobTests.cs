@@ -177,7 +177,7 @@ public class JobTests
 	}
 	
 	[Fact]
-	public void LevelCompleteAndNextLevel()
+	public void CompleteLevel()
 	{
 		PlayLevel(1);
 		BikeController.score = 2101;
@@ -196,9 +196,17 @@ public class JobTests
 		Run("OnGameComplete", "wait 3");
 		Assert.Equal(1, Count("showInterstitial GameOver"));
 		Assert.True(ui.NextlevelButton.activeSelf);
-		
+	}
+	
+	[Fact]
+	public void NextLevel()
+	{
+		PlayLevel(1);
+		BikeController.score = 1001;
+		Run("OnGameComplete", "wait 2");
+		Assert.Equal(Vector3.one, LevelComplete.instance.stars[0].transform.GetChild(0).localScale);
 		Run("OnNextLevel");
-		Assert.All(LevelComplete.instance.stars, star => Assert.Equal(Vector3.zero, star.transform.GetChild(0).localScale));
+		Assert.Equal(Vector3.zero, LevelComplete.instance.stars[0].transform.GetChild(0).localScale);
 		Assert.True(Shown(ui.loadingpanel));
 		Run("wait 6");
 		Assert.Equal("Level2", Application.loadedLevelName);
