@@ -183,6 +183,7 @@ public class UIManager : MonoBehaviour {
 				OnPause();
 				// The flag stays false for the rest of this frame, so the pause check below cannot
 				// resume on the same Escape press.
+				flag = false;
 				StartCoroutine("FalseBooleanValue");
 			}
 			if( levelPanel.alpha == 1f)
@@ -205,7 +206,7 @@ public class UIManager : MonoBehaviour {
 				{
 					Chartboost.showInterstitial(CBLocation.GameOver);
 				}
-				else
+				else if(Application.internetReachability != NetworkReachability.NotReachable && Application.platform != RuntimePlatform.WindowsEditor)
 				{
 					mMobilecoreAndroid.ShowInterstitial();
 				}
@@ -419,7 +420,7 @@ public class UIManager : MonoBehaviour {
 		isGameStart = false;
 		// Bikes 5 and 6 use the second ragdoll and all other bikes use the first, so this must
 		// match the indices in the bike selection.
-		if(bikeCounter == 5 || bikeCounter == 6)
+		if(PlayerPrefs.GetInt("BikeCounter") == 5 || PlayerPrefs.GetInt("BikeCounter") == 6)
 			BikeController.instance.characterRagdoll[1].SetActive(false);
 		else
 			BikeController.instance.characterRagdoll[0].SetActive(false);
@@ -654,21 +655,21 @@ public class UIManager : MonoBehaviour {
 			}
 			// Each star needs the score strictly above its threshold. With minScore 1000, a score
 			// of 1001 earns one star, 1501 two and 2001 three.
-			if(counter > minScore[currentLevel - 1])
+			if(counter > minScore[currentLevel - 1] && stars < 1)
 			{
 				LevelComplete.instance.stars[0].transform.GetChild(0).gameObject.SetActive(true);
 				LevelComplete.instance.stars[0].transform.GetChild(0).GetComponent<TweenScale>().Play();
 				SoundManger.instance.StarSound();
 				stars = 1;
 			}
-			if(counter > minScore[currentLevel - 1] + 500)
+			if(counter > minScore[currentLevel - 1] + 500 && stars < 2)
 			{
 				LevelComplete.instance.stars[1].transform.GetChild(0).gameObject.SetActive(true);
 				LevelComplete.instance.stars[1].transform.GetChild(0).GetComponent<TweenScale>().Play();
 				SoundManger.instance.StarSound();
 				stars = 2;
 			}
-			if(counter > minScore[currentLevel - 1] + 1000)
+			if(counter > minScore[currentLevel - 1] + 1000 && stars < 3)
 			{
 				LevelComplete.instance.stars[2].transform.GetChild(0).gameObject.SetActive(true);
 				LevelComplete.instance.stars[2].transform.GetChild(0).GetComponent<TweenScale>().Play();
@@ -925,10 +926,13 @@ public class UIManager : MonoBehaviour {
 	
 	void alertButtonClickedEvent( string positiveButton )
 	{
-		EtceteraAndroid.showEmailComposer("newsletter@samplepublisher.example", "Approval of Subscription",  " I Approve Sample Publisher to send me an email notification of the latest launches by them.", true);
-		// The newsletter bike is unlocked after the 2 s delay in UnlockNewsletter, not when the
-		// email is actually sent.
-		StartCoroutine("UnlockNewsletter", 1);
+		if(positiveButton.Equals("Yes"))
+		{
+			EtceteraAndroid.showEmailComposer("newsletter@samplepublisher.example", "Approval of Subscription",  " I Approve Sample Publisher to send me an email notification of the latest launches by them.", true);
+			// The newsletter bike is unlocked after the 2 s delay in UnlockNewsletter, not when the
+			// email is actually sent.
+			StartCoroutine("UnlockNewsletter");
+		}
 		Debug.Log("alertButtonClickedEvent: " + positiveButton);
 	}
 	

@@ -347,7 +347,12 @@ namespace UnityEngine
 	{
 		public bool isPlaying;
 
-		public void Play() { isPlaying = true; }
+		// Nothing is heard here: each play is logged.
+		public void Play()
+		{
+			isPlaying = true;
+			Debug.Log("Play " + name);
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -366,9 +371,15 @@ namespace UnityEngine
 
 		public void StartCoroutine(string methodName) { StartCoroutine(methodName, null); }
 
+		// Unity starts no coroutine whose method takes no value when it is given one.
 		public void StartCoroutine(string methodName, object value)
 		{
 			object routine;
+			if(value != null && GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetParameters().Length == 0)
+			{
+				Debug.Log("Failed to call function " + methodName + " with 1 parameter but the function requires 0");
+				return;
+			}
 			Send(methodName, value, out routine);
 			StartCoroutine((IEnumerator)routine);
 		}

@@ -174,6 +174,8 @@ public class JobTests
 		Assert.False(Shown(ui.pausePanel));
 		Assert.True(Shown(ui.inGamePlayPanel));
 		Assert.Equal(1f, Time.timeScale);
+		Run("Escape", "wait 1.1", "OnContinue", "Escape");
+		Assert.True(Shown(ui.pausePanel));
 	}
 	
 	[Fact]
@@ -189,7 +191,7 @@ public class JobTests
 		Run("wait 3");
 		Assert.Equal("2101", LevelComplete.instance.score.text);
 		Assert.All(LevelComplete.instance.stars, star => Assert.Equal(Vector3.one, star.transform.GetChild(0).localScale));
-		Assert.True(SoundManger.instance.star.isPlaying);
+		Assert.Equal(3, Count("Play StarSound"));
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelCompleted"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Level1"));
 		Assert.False(Locked(ui.Levels[1]));
@@ -371,6 +373,9 @@ public class JobTests
 		Run("OnSelectBike");
 		Assert.Equal(1, Count("Alert"));
 		Assert.True(Shown(ui.bikeSelectionPanel));
+		Run("alert Not Now", "wait 2.1");
+		Assert.Equal(0, Count("E-mail"));
+		Assert.True(ui.LockedSprite.activeSelf);
 		Run("alert Yes", "wait 1.9");
 		Assert.Equal(1, Count("E-mail"));
 		Assert.True(ui.LockedSprite.activeSelf);
@@ -389,6 +394,8 @@ public class JobTests
 		Run("OnRepos");
 		Assert.False(BikeController.instance.characterRagdoll[1].activeSelf);
 		Assert.True(GameManager.instance.bikes[6].activeSelf);
+		Run("OnMenu", "OnLevelSelect Level1", "wait 6", "OnGameOver", "OnRepos");
+		Assert.False(BikeController.instance.characterRagdoll[1].activeSelf);
 	}
 	
 	[Fact]
@@ -410,8 +417,14 @@ public class JobTests
 		Assert.Equal(1, Count("showInterstitial GameOver"));
 		Assert.False(quit);
 		Run("wait 0.2");
+		Assert.True(quit);
+		
+		quit = false;
+		Load(false);
+		Run("Escape", "wait 3.1");
 		Application.quitting -= quitting;
 		Assert.True(quit);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 	
 	[Fact]
