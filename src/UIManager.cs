@@ -64,7 +64,7 @@ public class UIManager : MonoBehaviour {
 	
 	DataStore ds;
 	string data;
-	bool flag;
+	bool escapeCanResume;
 	
 	public static bool isLeftOrRight;
 	public int bikeCounter;
@@ -181,17 +181,17 @@ public class UIManager : MonoBehaviour {
 			if(inGamePlayPanel.gameObject.activeSelf)
 			{
 				OnPause();
-				// The flag stays false for the rest of this frame, so the pause check below cannot
+				// escapeCanResume stays false for the rest of this frame, so the pause check below cannot
 				// resume on the same Escape press.
-				flag = false;
-				StartCoroutine("FalseBooleanValue");
+				escapeCanResume = false;
+				StartCoroutine("AllowEscapeResume");
 			}
 			if( levelPanel.alpha == 1f)
 				OnBack();
-			if(pausePanel.gameObject.activeSelf && flag)
+			if(pausePanel.gameObject.activeSelf && escapeCanResume)
 			{
 				OnContinue();
-				flag = false;
+				escapeCanResume = false;
 			}
 			if(setting.gameObject.activeSelf)
 			{
@@ -259,10 +259,10 @@ public class UIManager : MonoBehaviour {
 		bikeSelectionPanel.gameObject.SetActive(true);
 	}
 	
-	IEnumerator FalseBooleanValue()
+	IEnumerator AllowEscapeResume()
 	{
 		yield return new WaitForSeconds(0.000001f);
-		flag = true;
+		escapeCanResume = true;
 	}
 	
 	public void OnLevelSelect()
@@ -289,7 +289,7 @@ public class UIManager : MonoBehaviour {
 	{
 		MoreGamesParticle.SetActive(false);
 		levelDisplay.text = "Level " + currentLevel;
-		AsyncOperation async = Application.LoadLevelAsync(currentLevelName);
+		Application.LoadLevelAsync(currentLevelName);
 		
 		// This progress is cosmetic and does not follow the async load. The loop ends only when
 		// the value is exactly 1, which relies on the slider clamping its value at 1.
@@ -513,7 +513,7 @@ public class UIManager : MonoBehaviour {
 	public void OnPause()
 	{
 		// Time is slowed to almost zero instead of stopped, so scaled waits still finish. The
-		// 0.000001 s wait in FalseBooleanValue takes about one real second at this scale.
+		// 0.000001 s wait in AllowEscapeResume takes about one real second at this scale.
 		Time.timeScale = 0.000001f;
 		pausePanel.gameObject.SetActive(true);
 		inGamePlayPanel.gameObject.SetActive(false);
@@ -870,16 +870,16 @@ public class UIManager : MonoBehaviour {
 			// The event is expected as tag|amount|currency, so "REWARDAPPROVEDINFO|10|coins" gives
 			// 10 and "coins". A non-numeric amount makes double.Parse throw.
 			string[] parseVals = ev.Split(delimiterChars);
-			double revenue = double.Parse(parseVals[1]);
+			double amount = double.Parse(parseVals[1]);
 			string currency = parseVals[2];
-			myFunctionToUpdateBalance(currency, revenue);
+			myFunctionToUpdateBalance(currency, amount);
 		}
 	}
 	
-	void myFunctionToUpdateBalance(string cr, double am)
+	void myFunctionToUpdateBalance(string currency, double amount)
 	{
 		//Game Code begin
-		Debug.Log("Currency : " + cr + "  amount : " + am);
+		Debug.Log("Currency : " + currency + "  amount : " + amount);
 		// An approved reward respawns the bike, the same way OnRepos does.
 		isGameStart = false;
 		gameOverPanel.gameObject.SetActive(false);
