@@ -6,12 +6,12 @@ using Xunit;
 
 // One class, so tests never share the game's static state at once. Each builds StartScene through
 // the example and plays it with the start's own commands.
-public class JobTests
+public class UIManagerTests
 {
 	StringWriter log = new StringWriter();
 	UIManager ui;
 	
-	public JobTests()
+	public UIManagerTests()
 	{
 		Console.SetOut(log);
 		PlayerPrefs.DeleteAll();
